@@ -183,7 +183,7 @@ public static class Scenes
         var canvas = Obj("Canvas");
         var hp = Slider("HP", canvas);
         Text("Text", hp);
-        Button<PlayerInfoButton>("Button", hp);
+        Button<PlayerInfoButton>("Button", hp, "+");
         Text("Text", Slider("XP", canvas));
         Slider("EnemyHP", canvas);
         var info = Obj("InfoPanel", canvas);
@@ -197,16 +197,15 @@ public static class Scenes
         foreach (var stat in Enum.GetValues<IncreaseStatButton.StatName>())
         {
             Text(stat.ToString(), menu);
-            var button = Button<IncreaseStatButton>(stat + "Button", menu);
+            var button = Button<IncreaseStatButton>(stat + "Button", menu, "+");
             button.statName = stat;
             button.tag = "StatsButton";
-            Text("Text", button.gameObject).text = "+";
         }
         Text("Armor", menu);
-        Button<PlayerInfoButton>("Close", menu).hideButton = true;
+        Button<PlayerInfoButton>("Close", menu, "X").hideButton = true;
 
         var help = Obj("HelpMenu", canvas);
-        foreach (var option in Enum.GetValues<SaveManagerButton.Options>()) { Button<SaveManagerButton>(option.ToString(), help).option = option; }
+        foreach (var option in Enum.GetValues<SaveManagerButton.Options>()) { Button<SaveManagerButton>(option.ToString(), help, option.ToString()).option = option; }
 
         var bottom = Obj("BottomPanel", canvas);
         Text("TalentPoints", bottom);
@@ -219,9 +218,9 @@ public static class Scenes
             Obj("Image", slider).AddComponent<Image>();
             Text("Text", slider);
         }
-        foreach (var key in Enum.GetValues<SpellLevelUpButton.SpellType>()) { Button<SpellLevelUpButton>(key + "LevelUp", bottom).spellType = key; }
+        foreach (var key in Enum.GetValues<SpellLevelUpButton.SpellType>()) { Button<SpellLevelUpButton>(key + "LevelUp", bottom, "+").spellType = key; }
 
-        Button<SwitchSceneButton>("Scene_switch", canvas);
+        Button<SwitchSceneButton>("Scene_switch", canvas, "Next area");
         var fadeOut = Obj("FadeOut", canvas);
         fadeOut.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController
         {
@@ -273,9 +272,10 @@ public static class Scenes
 
     static GameObject Slider(string name, GameObject parent) { return Obj(name, parent).AddComponent<Slider>().gameObject; }
 
-    static T Button<T>(string name, GameObject parent) where T : UIButton, new()
+    static T Button<T>(string name, GameObject parent, string label) where T : UIButton, new()
     {
         var go = Obj(name, parent);
+        Text("Text", go).text = label;
         var script = go.AddComponent<T>();
         go.AddComponent<Button>().onClick.AddListener(script.ClickBehaviour);
         return script;

@@ -41,7 +41,7 @@ namespace UnityEngine
 
         public void SetFloat(int nameID, float value) { floats[nameID] = value; }
 
-        public override string ToString() { return name + string.Concat(floats.Select(f => " " + Shader.PropertyName(f.Key) + "=" + f.Value)); }
+        public override string ToString() { return name + string.Concat(floats.Select(f => " " + Shader.PropertyName(f.Key) + "=" + f.Value.ToString("0.###"))); }
     }
 
     public class Renderer : Behaviour
