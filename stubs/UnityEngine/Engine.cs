@@ -155,9 +155,17 @@ namespace UnityEngine
                 }
                 messages[key] = method;
             }
-            if (method?.Invoke(b, BindingFlags.DoNotWrapExceptions, null, arg == null ? null : new[] { arg }, null) is IEnumerator routine)
+            try
             {
-                b.StartCoroutine(routine);
+                if (method?.Invoke(b, BindingFlags.DoNotWrapExceptions, null, arg == null ? null : new[] { arg }, null) is IEnumerator routine)
+                {
+                    b.StartCoroutine(routine);
+                }
+            }
+            catch (Exception e)
+            {
+                // As the engine does, a script's exception is logged and the frame goes on.
+                Console.Error.WriteLine(e);
             }
         }
 
@@ -271,7 +279,15 @@ namespace UnityEngine
             if (!owner) { done = true; }
             if (done || lastFrame == Engine.frame || Engine.time < resumeAt || routine.Current is Coroutine c && !c.done) { return; }
             lastFrame = Engine.frame;
-            done = !routine.MoveNext();
+            try
+            {
+                done = !routine.MoveNext();
+            }
+            catch (Exception e)
+            {
+                done = true;
+                Console.Error.WriteLine(e);
+            }
             resumeAt = routine.Current is WaitForSeconds w ? Engine.time + w.seconds : 0;
         }
     }
