@@ -17,7 +17,7 @@ namespace UnityEngine
         /// <summary>The build list: each entry builds one scene's objects.</summary>
         public static Action[] scenes;
         /// <summary>The root objects of the scene being played; prefabs are not among them.</summary>
-        public static readonly List<GameObject> roots = new List<GameObject>();
+        internal static readonly List<GameObject> roots = new List<GameObject>();
 
         internal static int sceneIndex, frame;
         internal static int? nextScene;

@@ -25,11 +25,10 @@ namespace UnityEngine
         public float SampleHeight(Vector3 worldPosition) { return transform.position.y; }
     }
 
+    /// <summary>A ray cast straight down from its origin.</summary>
     public struct Ray
     {
-        public Vector3 origin, direction;
-
-        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction; }
+        public Vector3 origin;
     }
 
     public struct RaycastHit
@@ -107,7 +106,7 @@ namespace UnityEngine
         public static Camera main { get { return GameObject.FindWithTag("MainCamera")?.GetComponent<Camera>(); } }
 
         /// <summary>Straight down from the camera's height at world x = screen x, z = screen y.</summary>
-        public Ray ScreenPointToRay(Vector3 pos) { return new Ray(new Vector3(pos.x, transform.position.y, pos.y), Vector3.down); }
+        public Ray ScreenPointToRay(Vector3 pos) { return new Ray { origin = new Vector3(pos.x, transform.position.y, pos.y) }; }
     }
 
     public enum KeyCode { Space, C, E, H, Q, R, W, UpArrow, DownArrow, Mouse0 }
