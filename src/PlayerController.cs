@@ -792,6 +792,8 @@ public class PlayerController : SpellcasterEntity
         }
 
         _lvl = PlayerPrefs.GetInt("lvl");
+        // Scene switching stays unlocked for a loaded level of 3 or more.
+        sceneSwitchButton.SetActive(_lvl >= 3);
         _strength = PlayerPrefs.GetInt("strength");
         _agility = PlayerPrefs.GetInt("agility");
         _constitution = PlayerPrefs.GetInt("constitution");

@@ -101,9 +101,7 @@ public abstract class Spell : MonoBehaviour
 			else
 			{
 				fireDirection = targetZone - _startPos.position;
-				// fireDirection is not normalized, so this point lies spellRange times the full
-				// distance away rather than at spellRange.
-				endPos = _startPos.position + (fireDirection * spellRange);
+				endPos = _startPos.position + (fireDirection.normalized * spellRange);
 			}
 		}
 		else

@@ -29,7 +29,7 @@ public class SceneSwitchTests : GameTest
         Assert.Contains("/Canvas/HP/Text: Lv. 3", screen);
         Assert.Contains("/Canvas/BottomPanel/QSpell/Text: Lv. 1", screen);
         Assert.Contains("/Canvas/BottomPanel/TalentPoints: Talent points: 2", screen);
-        Assert.DoesNotContain("Scene_switch", screen);
+        Assert.Contains("/Canvas/Scene_switch/Text: Next area", screen);
 
         LevelUpTo(4);
         Run("click /Canvas/Scene_switch", "wait 1.1");
