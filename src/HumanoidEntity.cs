@@ -88,10 +88,10 @@ public class HumanoidEntity : MonoBehaviour
         if (_target == null && _isAttacking) _isAttacking = false;
         if (_isAttacking)
         {
-            // Look at target on X/Z plan
-            Vector3 targetPostition = _target.transform.position;
-            targetPostition.y = transform.position.y;
-            transform.LookAt(targetPostition, Vector3.up);
+            // Look at target on X/Z plane
+            Vector3 targetPosition = _target.transform.position;
+            targetPosition.y = transform.position.y;
+            transform.LookAt(targetPosition, Vector3.up);
 
             DoChase();
 

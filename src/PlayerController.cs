@@ -317,9 +317,9 @@ public class PlayerController : SpellcasterEntity
             // against 225.
             do
             {
-                int temp = _xp - _needExp;
+                int surplusXp = _xp - _needExp;
                 LevelUp(_lvl + 1);
-                _xp += temp;
+                _xp += surplusXp;
             }
             while (_xp >= _needExp);
         }

@@ -101,21 +101,21 @@ public class WeaponScript : MonoBehaviour
 			}
 		}
 
-		float factor2 = 0;
+		float randomFactor = 0;
 		if(stats[0] == 1)
 		{
-			factor2 = Random.Range(1.0f, 2.0f);
-			_strengthBonus = Mathf.RoundToInt(1.0f * factor * factor2);
+			randomFactor = Random.Range(1.0f, 2.0f);
+			_strengthBonus = Mathf.RoundToInt(1.0f * factor * randomFactor);
 		}
 		if (stats[1] == 1)
 		{
-			factor2 = Random.Range(1.0f, 2.0f);
-			_agiBonus = Mathf.RoundToInt(1.0f * factor * factor2);
+			randomFactor = Random.Range(1.0f, 2.0f);
+			_agiBonus = Mathf.RoundToInt(1.0f * factor * randomFactor);
 		}
 		if (stats[2] == 1)
 		{
-			factor2 = Random.Range(1.0f, 2.0f);
-			_constBonus = Mathf.RoundToInt(1.0f * factor * factor2);
+			randomFactor = Random.Range(1.0f, 2.0f);
+			_constBonus = Mathf.RoundToInt(1.0f * factor * randomFactor);
 		}
 	}
 
