@@ -21,9 +21,9 @@ public class HealSpell : SelfSpell
 
 		float timer = castDuration;
 		// damage is a percentage of max HP here, e.g. 200 HP at 40 gives 80 total.
-		int healFraction = Mathf.RoundToInt((float)_caster.GetMaxHP() * damage / 100.0f);
+		int healFraction = Mathf.RoundToInt(_caster.GetMaxHP() * damage / 100.0f);
 		// Split over ticks: 6 s / 0.5 s = 12 ticks, so 80 / 12 rounds to 7 per tick.
-		healFraction = Mathf.RoundToInt((float)healFraction / (castDuration / castUpdateSpeed));
+		healFraction = Mathf.RoundToInt(healFraction / (castDuration / castUpdateSpeed));
 		// Healing stops early if the caster dies.
 		while (timer > 0 && _caster.GetHP() > 0)
 		{

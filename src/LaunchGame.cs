@@ -4,10 +4,6 @@ using UnityEngine.SceneManagement;
 
 public class LaunchGame : MonoBehaviour
 {
-	public LaunchGame()
-	{
-	}
-
 	/*
 	 * Switch the Scene to the next one (Index of the actual scene +1)
 	 */

@@ -137,6 +137,6 @@ public abstract class Spell : MonoBehaviour
 	protected virtual void LevelUpSpell()
 	{
 		// Grows damage by a tenth per level above one, e.g. 20 at level 3 becomes 20 + 2*2 = 24.
-		damage = Mathf.RoundToInt((float)damage + ((float)damage / 10.0f) * (float)(level - 1));
+		damage = Mathf.RoundToInt(damage + (damage / 10.0f) * (level - 1));
 	}
 }

@@ -83,7 +83,7 @@ public class WeaponScript : MonoBehaviour
 	private void InitStat(int lvl, int nbr)
 	{
 		// Bonus per chosen stat is 1.2 * level times a random 1 to 2, e.g. level 5 yields 6 to 12.
-		float factor = 1.2f * (float)lvl;
+		float factor = 1.2f * lvl;
 		int[] stats = new int[] { 1, 1, 1 }; // strength, agi, const
 
 		if(nbr < 3)
